@@ -246,6 +246,7 @@ namespace PRIVIREX
                     System.IO.File.WriteAllText(filename, datasalvataconfig);
                     return 1;
                 }
+                System.IO.File.WriteAllText(filenameresenti, "");
                 System.IO.File.WriteAllText(filename, "");
                 return 0;
 
@@ -414,7 +415,7 @@ namespace PRIVIREX
                             tm.devicename = somebdg[0];
                             tm.devicenumber = somebdg[1];
 
-                            ListaTermostati.Add(bdg[z], tm);
+                            ListaTermostati.Add(tm.devicename, tm);
                         }
                     }
 

@@ -1365,7 +1365,8 @@ namespace PRIVIREX
                 {
                     if (Parameters.ListaChiamate.ContainsKey(Parameters.selecteddevice.devicenumber))
                         data = Parameters.ListaChiamate[Parameters.selecteddevice.devicenumber];
-                    setbuttonsnormalstate();
+                    if (this.isnewSMS)
+                        setbuttonsnormalstate();
                     int esito = 0;
                     string strdata = Parameters.selecteddevice.SetValueFromString(data, 1, out esito);
                     if (Parameters.selecteddevice.WaitNewData)

@@ -29,6 +29,10 @@ namespace PRIVIREX {
                 Parameters.nuovotermostato.devicetype = "Termostato";
                 this.Finish();
             };
+            btntipo2.Click += (param0, param1) => {
+                Parameters.nuovotermostato.devicetype = "CronoTermostato";
+                this.Finish();
+            };
 
 
 

@@ -176,6 +176,81 @@ namespace PRIVIREX {
 			// aapt resource value: 0x7f020033
 			public const int warning_32 = 2130837555;
 			
+			// aapt resource value: 0x7f020034
+			public const int antenna_rimossa = 2130837556;
+			
+			// aapt resource value: 0x7f020035
+			public const int ds_0 = 2130837557;
+			
+			// aapt resource value: 0x7f020036
+			public const int ds_1 = 2130837558;
+			
+			// aapt resource value: 0x7f020037
+			public const int ds_2 = 2130837559;
+			
+			// aapt resource value: 0x7f020038
+			public const int ds_3 = 2130837560;
+			
+			// aapt resource value: 0x7f020039
+			public const int ds_4 = 2130837561;
+			
+			// aapt resource value: 0x7f02003a
+			public const int ds_5 = 2130837562;
+			
+			// aapt resource value: 0x7f02003b
+			public const int ds_6 = 2130837563;
+			
+			// aapt resource value: 0x7f02003c
+			public const int ds_7 = 2130837564;
+			
+			// aapt resource value: 0x7f02003d
+			public const int ds_8 = 2130837565;
+			
+			// aapt resource value: 0x7f02003e
+			public const int ds_9 = 2130837566;
+			
+			// aapt resource value: 0x7f02003f
+			public const int ds__ = 2130837567;
+			
+			// aapt resource value: 0x7f020040
+			public const int ds_o = 2130837568;
+			
+			// aapt resource value: 0x7f020041
+			public const int envelope = 2130837569;
+			
+			// aapt resource value: 0x7f020042
+			public const int est = 2130837570;
+			
+			// aapt resource value: 0x7f020043
+			public const int ivr = 2130837571;
+			
+			// aapt resource value: 0x7f020044
+			public const int msg_att = 2130837572;
+			
+			// aapt resource value: 0x7f020045
+			public const int msg_ric = 2130837573;
+			
+			// aapt resource value: 0x7f020046
+			public const int pins1 = 2130837574;
+			
+			// aapt resource value: 0x7f020047
+			public const int pins2 = 2130837575;
+			
+			// aapt resource value: 0x7f020048
+			public const int pinswin = 2130837576;
+			
+			// aapt resource value: 0x7f020049
+			public const int romb_gio = 2130837577;
+			
+			// aapt resource value: 0x7f02004a
+			public const int termostato = 2130837578;
+			
+			// aapt resource value: 0x7f02004b
+			public const int termostato3 = 2130837579;
+			
+			// aapt resource value: 0x7f02004c
+			public const int unt = 2130837580;
+			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -310,6 +385,60 @@ namespace PRIVIREX {
 			
 			public const int widget45 = 2131034142;
 			
+			public const int btnadd = 2131034174;
+			
+			public const int btnAddpin = 2131034175;
+			
+			public const int btnconfigura = 2131034176;
+			
+			public const int btnEstInv = 2131034177;
+			
+			public const int btnincrement = 2131034178;
+			
+			public const int btnmappa = 2131034179;
+			
+			public const int btnModify = 2131034180;
+			
+			public const int btnnews = 2131034181;
+			
+			public const int btnnext = 2131034182;
+			
+			public const int btnOn = 2131034183;
+			
+			public const int btnremove = 2131034184;
+			
+			public const int btnsend = 2131034185;
+			
+			public const int btnsendWait = 2131034186;
+			
+			public const int btnswitch = 2131034187;
+			
+			public const int btntemp = 2131034188;
+			
+			public const int container = 2131034189;
+			
+			public const int imgfiamma = 2131034190;
+			
+			public const int imgmessage = 2131034191;
+			
+			public const int imgpuntoviola = 2131034192;
+			
+			public const int imgpuntoviola2 = 2131034193;
+			
+			public const int imgquadratino = 2131034194;
+			
+			public const int imgquadratino2 = 2131034195;
+			
+			public const int imgtermostato = 2131034196;
+			
+			public const int lblGSM = 2131034197;
+			
+			public const int lstitems = 2131034198;
+			
+			public const int myGmap = 2131034199;
+			
+			public const int termocontrols = 2131034200;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -349,6 +478,20 @@ namespace PRIVIREX {
 			public const int settemperatureSmall = 2130903053;
 			
 			public const int splash = 2130903054;
+			
+			public const int layoutrubrica = 2130903055;
+			
+			public const int Main = 2130903056;
+			
+			public const int mapview = 2130903057;
+			
+			public const int settempoperatore = 2130903058;
+			
+			public const int settempoperatore_L = 2130903059;
+			
+			public const int settempoperatoreM = 2130903060;
+			
+			public const int txtLista = 2130903061;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -489,6 +632,42 @@ namespace PRIVIREX {
 			public const int msgssending = 2130968631;
 			
 			public const int msgstringerror = 2130968630;
+			
+			public const int attesarisposta = 2130968641;
+			
+			public const int btncancel = 2130968642;
+			
+			public const int btnchkstatus = 2130968643;
+			
+			public const int btnok = 2130968644;
+			
+			public const int btnsettermo = 2130968645;
+			
+			public const int btnswtch = 2130968646;
+			
+			public const int lnkdatinondecodificabili = 2130968647;
+			
+			public const int mapbtn = 2130968648;
+			
+			public const int mapmsginfo1 = 2130968649;
+			
+			public const int mapmsginfo2 = 2130968650;
+			
+			public const int messaggiotrasferimentoinviato = 2130968651;
+			
+			public const int messaggiotrasferimentovuoto = 2130968652;
+			
+			public const int requestmessageconfirm = 2130968653;
+			
+			public const int risposta_no = 2130968654;
+			
+			public const int risposta_si = 2130968655;
+			
+			public const int sendmessageconfirm = 2130968656;
+			
+			public const int temperaturaRilevata = 2130968657;
+			
+			public const int ultimomessaggiotrasferimento = 2130968658;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
