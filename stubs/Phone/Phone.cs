@@ -126,7 +126,7 @@ public static class Phone
             s += " items:" + string.Concat(Enumerable.Range(0, l.Adapter.Count).Select(n => " [" + n + "] " + ((TextView)l.Adapter.GetView(n)).Text));
         if (v is MapView m)
             s += " centre " + m.MapCenter + " zoom " + m.ZoomLevel
-                + string.Concat(m.Overlays.OfType<ItemizedOverlay>().SelectMany(o => o.Items).Select(p => "; pin \"" + p.Title + "\" at " + p.Point));
+                + string.Concat(m.Overlays.OfType<ItemizedOverlay>().SelectMany(o => o.Items).Select(p => "; pin \"" + p.Title + "\" at " + p.Point + (p.Marker == null ? "" : " marker=" + p.Marker)));
         return s;
     }
 }
