@@ -93,6 +93,8 @@ namespace Android.Content.Res
 {
     public class Resources
     {
+        XElement strings;
+
         public class NotFoundException : Exception
         {
             public NotFoundException(string message) : base(message) { }
@@ -103,7 +105,8 @@ namespace Android.Content.Res
         public string GetString(int id)
         {
             string name = Host.Name("String", id);
-            var value = XDocument.Load(Host.ResourcePath("values", "Strings.xml")).Root.Elements("string")
+            strings ??= XDocument.Load(Host.ResourcePath("values", "Strings.xml")).Root;
+            var value = strings.Elements("string")
                 .FirstOrDefault(e => (string)e.Attribute("name") == name);
             if (value == null)
                 throw new NotFoundException("String resource ID #0x" + id.ToString("x"));

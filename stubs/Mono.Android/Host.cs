@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Xml.Linq;
 using Android.Content;
 using Android.Content.Res;
@@ -103,7 +104,14 @@ namespace Android.App
             }
         }
 
-        internal static void RunOnUiThread(Action action) => Do(action);
+        // On the UI thread the action runs at once, as Android does it.
+        internal static void RunOnUiThread(Action action)
+        {
+            if (Monitor.IsEntered(Lock))
+                action();
+            else
+                Do(action);
+        }
 
         // The app's R class: Resource.Layout, Resource.Id, Resource.String, Resource.Drawable.
         static Type R(string kind) =>

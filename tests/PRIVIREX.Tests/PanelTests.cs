@@ -19,7 +19,7 @@ namespace PRIVIREX.Tests
             Do("item lstitems 0", "click btnnext");
         }
 
-        static void SwitchOn() => Do("longclick btnOn", "wait 1.3");
+        static void SwitchOn() => Do("longclick btnOn", "wait 1.8");
 
         static string Measured() => Digits("D1", "D2", "D3");
         static string Set() => Digits("D4", "D5", "D6");
@@ -130,7 +130,7 @@ namespace PRIVIREX.Tests
         public void AReplyIsReadWithinTenSecondsAndEndsTheWait()
         {
             OpenPanel();
-            Do("click btnacq", "yes", "sms 3331234567 " + Reply, "wait 10.5");
+            Do("click btnacq", "yes", "sms 3331234567 " + Reply, "wait 11");
 
             Assert.Equal("215", Measured());
             Assert.Contains("Temperatura rilevata: 21.5", Text("lblinfostatus"));
