@@ -40,14 +40,21 @@ namespace Android.App
         {
             lock (Lock)
             {
-                while (Top != null)
-                    Finish(Top);
+                FinishAll();
                 Toasts.Clear(); Pages.Clear(); Sent.Clear(); Inbox.Clear(); pending.Clear();
                 Dialog = null;
                 App = app;
                 FilesDir = filesDir;
                 Directory.CreateDirectory(filesDir);
             }
+        }
+
+        // Every activity ends, its timers with it.
+        public static void FinishAll()
+        {
+            lock (Lock)
+                while (Top != null)
+                    Finish(Top);
         }
 
         // Runs a touch of the user on the UI thread, then starts the activities it asked for.

@@ -52,9 +52,7 @@ namespace PRIVIREX.Tests
 
         public void Dispose()
         {
-            lock (Host.Lock)
-                while (Host.Top != null)
-                    Host.Top.Finish();
+            Host.FinishAll();
             Directory.Delete(files, true);
         }
     }
