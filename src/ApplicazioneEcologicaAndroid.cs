@@ -103,14 +103,14 @@ namespace PRIVIREX
                 // If required by the server, set the credentials.
                 request.Credentials = CredentialCache.DefaultCredentials;
                 // Get the response.
-                System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)request.GetResponse();
+                using System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)request.GetResponse();
                 // Display the status.
                 Console.WriteLine(response.StatusDescription);
                 // Get the stream containing content returned by the server.
-                System.IO.Stream str = response.GetResponseStream();
+                using System.IO.Stream str = response.GetResponseStream();
 
                 // Open the stream using a StreamReader for easy access.
-                StreamReader sr = new StreamReader(str);
+                using StreamReader sr = new StreamReader(str);
                 // Read the content.
                 string responseFromServer = sr.ReadToEnd();
 
@@ -703,7 +703,7 @@ namespace PRIVIREX
                     
 
 
-                    Parameters.selecteddevice.WaitNewData = false;
+                    WaitNewData = false;
                     if (acceptnewdata > 0)
                     {
                         if (acceptnewdata == 2 | acceptnewdata == 1)
@@ -802,7 +802,7 @@ namespace PRIVIREX
             try
             {
                 strlastdata = strdata;
-                if (strlastdata != "" && strlastdata.Length > 80)
+                if (strlastdata != "" && strlastdata.Length > 86)
                 {
                     string IDReturned = strlastdata.Substring(51, 36);
                 }

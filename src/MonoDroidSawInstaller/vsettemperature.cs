@@ -1084,7 +1084,7 @@ namespace PRIVIREX
 
                 if (this.OnOff)
                 {
-                    if (diz[0] == ' ')
+                    if (scurtemp[0] == ' ')
                     {
                         this.D4.Visibility = ViewStates.Invisible;
                     }
@@ -1119,7 +1119,7 @@ namespace PRIVIREX
                 if (this.tempreceived < 10)
                 {
                     stemp = "0" + stemp;
-                    if (this.tempreceived < 1)
+                    if (stemp.Length < 4)
                         stemp = "0" + stemp;
                 }
                 string scurtemp = stemp.Substring(0, 4);
@@ -1687,6 +1687,7 @@ namespace PRIVIREX
                     }
                     catch { }
                 } while (cursor.MoveToNext());
+                cursor.Close();
                 if (previousbody == this.lastSMSbody)
                     this.isnewSMS = false;
                 else

@@ -156,7 +156,7 @@ namespace PRIVIREX {
                                 if (t == Parameters.selecteddevice)
                                     isPresent = false;
                             }
-                            else
+                            if (isPresent)
                                 break;
                         }
                     }

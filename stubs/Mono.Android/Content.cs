@@ -131,6 +131,7 @@ namespace Android.Database
         long GetLong(int columnIndex);
         string GetString(int columnIndex);
         int GetColumnIndex(string columnName);
+        void Close();
     }
 
     // Starts before the first row, as Android's cursors do.
@@ -140,7 +141,7 @@ namespace Android.Database
         readonly List<object[]> rows;
         int position = -1;
 
-        public Cursor(string[] columns, List<object[]> rows) { this.columns = columns; this.rows = rows; }
+        public Cursor(string[] columns, List<object[]> rows) { this.columns = columns; this.rows = rows; Host.OpenCursors++; }
 
         object Cell(int column)
         {
@@ -154,6 +155,7 @@ namespace Android.Database
         public string GetString(int columnIndex) => (string)Cell(columnIndex);
         public int GetColumnIndex(string columnName) =>
             Array.FindIndex(columns, c => string.Equals(c, columnName, StringComparison.OrdinalIgnoreCase));
+        public void Close() => Host.OpenCursors--;
     }
 }
 

@@ -27,6 +27,7 @@ namespace Android.App
         public static readonly List<(string Number, string Text)> Sent = new List<(string, string)>();
         public static readonly List<(string Address, string Body, long Date)> Inbox = new List<(string, string, long)>();
         public static AlertDialog Dialog;
+        public static int OpenCursors;
         public static string FilesDir;
         public static Assembly App;
         public static readonly Application Application = new Application();
@@ -43,6 +44,7 @@ namespace Android.App
                 FinishAll();
                 Toasts.Clear(); Pages.Clear(); Sent.Clear(); Inbox.Clear(); pending.Clear();
                 Dialog = null;
+                OpenCursors = 0;
                 App = app;
                 FilesDir = filesDir;
                 Directory.CreateDirectory(filesDir);

@@ -45,7 +45,7 @@ namespace PRIVIREX.Tests
         }
 
         [Fact]
-        public void AddRefusesAnEmptyFieldAPresentNameAndANumberInUse()
+        public void AddAndModifyRefuseAnEmptyFieldAPresentNameAndANumberInUse()
         {
             StartList();
             Add("Casa", "3331234567");
@@ -60,6 +60,11 @@ namespace PRIVIREX.Tests
             Assert.Equal("Numero già usato da Casa", Host.Toasts[^1]);
             Assert.Null(Host.Dialog);
             Assert.Single(Parameters.ListaTermostati);
+
+            Do("type txtNumero 3337654321", "click btnInserisci", "no", "item lstitems 1", "click btnModify",
+                "type txtNumero 3331234567", "click btnLocalita", "back", "click btnInserisci");
+            Assert.Equal("Numero già usato da Casa", Host.Toasts[^1]);
+            Assert.Null(Host.Dialog);
         }
 
         [Fact]

@@ -8,8 +8,10 @@ namespace PRIVIREX.Tests
     {
         const string Guid = "6f1c2a34-1111-2222-3333-444455556666";
         const string Server = "000000000000000000000000000000000000";
-        // Measured 21.5; set 14.0, 18.0, 22.0, 20.0; relay on, switched on, winter, day; GSM 22.
-        const string Reply = "01+215140180220200" + "1101" + "22" + "123456789012345" + "20261211120000" + Guid + Server;
+        // Measured 21.5; set 14.0, 18.0, 22.0, 20.0; relay on, switched on, winter, day; GSM 22;
+        // read after the request.
+        static readonly string Reply = "01+215140180220200" + "1101" + "22" + "123456789012345"
+            + System.DateTime.Now.AddHours(1).ToString("yyyyMMddHHmmss") + Guid + Server;
 
         void OpenPanel()
         {
@@ -136,6 +138,8 @@ namespace PRIVIREX.Tests
             Assert.Contains("Temperatura rilevata: 21.5", Text("lblinfostatus"));
             Assert.Equal(ViewStates.Visible, Visibility("btnacq"));
             Assert.Equal(ViewStates.Invisible, Visibility("btnacqWait"));
+            lock (Host.Lock)
+                Assert.Equal(0, Host.OpenCursors);
         }
 
         [Fact]
@@ -168,6 +172,10 @@ namespace PRIVIREX.Tests
 
             Assert.Equal("215", Measured());
             Assert.Equal("200", Set());
+
+            Parameters.selecteddevice = null;
+            Parameters.loadsettings();
+            Assert.Equal("215", Parameters.ListaTermostati["Casa"].devicestrTemperaturaRilevata);
         }
     }
 }

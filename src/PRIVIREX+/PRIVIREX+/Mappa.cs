@@ -218,6 +218,8 @@ namespace PRIVIREX
                     tick = 0;
                     itmselected = index;
 
+                    if (tmrMove != null)
+                        tmrMove.Dispose();
                     tmrMove = new System.Timers.Timer(500);
                     tmrMove.Elapsed += new System.Timers.ElapsedEventHandler(tmrMove_Elapsed);
                     tmrMove.Start();
@@ -291,8 +293,7 @@ namespace PRIVIREX
         {
             try
             {
-                tick++;
-                if (tick > 6)//3 secondi
+                if (System.Threading.Interlocked.Increment(ref tick) == 7)//3 secondi
                 {
                     var tmpmimapact = (MapActivity)mcontext;
                     tmpmimapact.RunOnUiThread (new Action(confirmnewposition));
