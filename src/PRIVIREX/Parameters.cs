@@ -65,20 +65,10 @@ namespace PRIVIREX
         {
             termostato ret = new termostato();
             
-            ret.lat = (double)(coordinate.LatitudeE6 / 1E6);
-            ret.lon = (double)(coordinate.LongitudeE6 / 1E6);
+            ret.lat = coordinate.LatitudeE6 / 1E6;
+            ret.lon = coordinate.LongitudeE6 / 1E6;
 
             try{
-                double newaltitude;
-                double newlongitude;
-                double latnow = (double)(coordinate.LatitudeE6 / 1E6);
-                double lonnow = (double)(coordinate.LongitudeE6 / 1E6);
-
-                newaltitude = latnow;
-                newlongitude = lonnow;
-
-                ret.lat = newaltitude;
-                ret.lon = newlongitude;
                 ret.woeid = "0";
                 ret.indirizzo1 = "";
                 ret.indirizzo2 = "";
@@ -189,15 +179,15 @@ namespace PRIVIREX
         {
             try
             {
-                String metodolist = "";
-                String metodoconfig = "";
-                String metodoinsidevalues = "";
-                String metodoinsidedati = "";
+                String elenconomi = "";
+                String elenconumeri = "";
+                String elencotipi = "";
+                String elencodati = "";
 
-                String metodovaluestime = "";
-                String orario = "";
+                String elencoposizioni = "";
+                String elencoindirizzi = "";
 
-                string filenameresenti = System.IO.Path.Combine(path, "ConfigElenco.txt");
+                string filenameelenco = System.IO.Path.Combine(path, "ConfigElenco.txt");
                 string filename = System.IO.Path.Combine(path, "Config.txt");
 
                 if (ListaTermostati != null && ListaTermostati.Count > 0)
@@ -205,12 +195,12 @@ namespace PRIVIREX
 
                     foreach (termostato t in ListaTermostati.Values)
                     {
-                        metodolist = metodolist + t.devicename + ",";
+                        elenconomi = elenconomi + t.devicename + ",";
                         if (selecteddevice != null && t == selecteddevice)
-                            metodoconfig = metodoconfig + "S" + t.devicenumber + ",";
+                            elenconumeri = elenconumeri + "S" + t.devicenumber + ",";
                         else
-                            metodoconfig = metodoconfig + t.devicenumber + ",";
-                        metodoinsidevalues = metodoinsidevalues + t.devicetype + ",";
+                            elenconumeri = elenconumeri + t.devicenumber + ",";
+                        elencotipi = elencotipi + t.devicetype + ",";
 
                         String stringforvalues=" ";
                         String strdatetime="";
@@ -225,28 +215,28 @@ namespace PRIVIREX
                         {
                         }
 
-                        metodoinsidedati = metodoinsidedati + t.lastmsg + ";" + stringforvalues+";"+strdatetime +";"+strguidUR+",";
-                        String strtime = t.lat + ":" + t.lon + ":" + t.woeid;
-                        metodovaluestime = metodovaluestime + strtime + "|";
-                        String strinsidetime = t.indirizzo1 + ":" + t.indirizzo2;
-                        orario =orario +  strinsidetime + "|";
+                        elencodati = elencodati + t.lastmsg + ";" + stringforvalues+";"+strdatetime +";"+strguidUR+",";
+                        String strposizione = t.lat + ":" + t.lon + ":" + t.woeid;
+                        elencoposizioni = elencoposizioni + strposizione + "|";
+                        String strindirizzi = t.indirizzo1 + ":" + t.indirizzo2;
+                        elencoindirizzi =elencoindirizzi +  strindirizzi + "|";
 
                     }
-                    metodolist = metodolist.Remove(metodolist.Length - 1, 1);
-                    metodoconfig = metodoconfig.Remove(metodoconfig.Length - 1, 1);
-                    metodoinsidevalues = metodoinsidevalues.Remove(metodoinsidevalues.Length - 1, 1);
-                    orario = orario.Remove(orario.Length - 1, 1);
-                    metodovaluestime = metodovaluestime.Remove(metodovaluestime.Length - 1, 1);
-                    metodoinsidedati = metodoinsidedati.Remove(metodoinsidedati.Length - 1, 1);
+                    elenconomi = elenconomi.Remove(elenconomi.Length - 1, 1);
+                    elenconumeri = elenconumeri.Remove(elenconumeri.Length - 1, 1);
+                    elencotipi = elencotipi.Remove(elencotipi.Length - 1, 1);
+                    elencoindirizzi = elencoindirizzi.Remove(elencoindirizzi.Length - 1, 1);
+                    elencoposizioni = elencoposizioni.Remove(elencoposizioni.Length - 1, 1);
+                    elencodati = elencodati.Remove(elencodati.Length - 1, 1);
 
-                    String datasalvataconfig = metodolist + System.Environment.NewLine + metodoinsidedati  + System.Environment.NewLine;
-                    String datasalvataconfigres = metodolist + System.Environment.NewLine + metodoconfig + System.Environment.NewLine + metodoinsidevalues + System.Environment.NewLine + metodovaluestime + System.Environment.NewLine + orario;
+                    String datasalvataconfig = elenconomi + System.Environment.NewLine + elencodati  + System.Environment.NewLine;
+                    String datasalvataelenco = elenconomi + System.Environment.NewLine + elenconumeri + System.Environment.NewLine + elencotipi + System.Environment.NewLine + elencoposizioni + System.Environment.NewLine + elencoindirizzi;
 
-                    System.IO.File.WriteAllText(filenameresenti, datasalvataconfigres);
+                    System.IO.File.WriteAllText(filenameelenco, datasalvataelenco);
                     System.IO.File.WriteAllText(filename, datasalvataconfig);
                     return 1;
                 }
-                System.IO.File.WriteAllText(filenameresenti, "");
+                System.IO.File.WriteAllText(filenameelenco, "");
                 System.IO.File.WriteAllText(filename, "");
                 return 0;
 
@@ -271,21 +261,21 @@ namespace PRIVIREX
                     String[] alllines = System.IO.File.ReadAllLines(filename1);
                     if (alllines.Length > 0)
                     {
-                        String metodolist = (String)alllines[0];
-                        String metodoinsidedati = (String)alllines[1];
+                        String elenconomi = alllines[0];
+                        String elencodati = alllines[1];
 
-                        String[] laccer = metodolist.Split(',');
-                        String[] lalatlon = metodoinsidedati.Split(',');
-                        int count = laccer.Count();
+                        String[] nomi = elenconomi.Split(',');
+                        String[] datitermostati = elencodati.Split(',');
+                        int count = nomi.Count();
                         for (int i = 0; i < count; i++)
                         {
-                            if (ListaTermostati.ContainsKey(laccer[i]))
+                            if (ListaTermostati.ContainsKey(nomi[i]))
                             {
-                                termostato t = ListaTermostati[laccer[i]];
+                                termostato t = ListaTermostati[nomi[i]];
 
                                 try
                                 {
-                                    String[] dati = lalatlon[i].Split(';');
+                                    String[] dati = datitermostati[i].Split(';');
                                     int stato = 0;
                                     if (dati.Length > 2)
                                     {
@@ -304,7 +294,7 @@ namespace PRIVIREX
                                 {
                                     
                                 }
-                                ListaTermostati[laccer[i]] = t;
+                                ListaTermostati[nomi[i]] = t;
                             }
                         }
                     }
@@ -333,47 +323,47 @@ namespace PRIVIREX
                     String[] alllines = System.IO.File.ReadAllLines(filename);
                     if (alllines.Length > 0)
                     {
-                        String metodolist = (String)alllines[0];
-                        String metodoconfig = (String)alllines[1];
-                        String metodoinsidevalues = (String)alllines[2];
-                        String metodovaluestime = (String)alllines[3];
-                        String metodoinsidetimes = (String)alllines[4];
+                        String elenconomi = alllines[0];
+                        String elenconumeri = alllines[1];
+                        String elencotipi = alllines[2];
+                        String elencoposizioni = alllines[3];
+                        String elencoindirizzi = alllines[4];
 
-                        String[] laccer = metodolist.Split(',');
-                        String[] alert = metodoconfig.Split(',');
-                        String[] tipologa = metodoinsidevalues.Split(',');
-                        String[] tempo = metodovaluestime.Split('|');
-                        String[] orario = metodoinsidetimes.Split('|');
+                        String[] nomi = elenconomi.Split(',');
+                        String[] numeri = elenconumeri.Split(',');
+                        String[] tipi = elencotipi.Split(',');
+                        String[] posizioni = elencoposizioni.Split('|');
+                        String[] indirizzi = elencoindirizzi.Split('|');
 
-                        int count = laccer.Count();
+                        int count = nomi.Count();
                         ListaTermostati.Clear();
-                        Boolean ck = false;
+                        Boolean selezionato = false;
                         for (int i = 0; i < count; i++)
                         {
                             termostato tm = new termostato();
-                            tm.devicename = laccer[i];
-                            if (alert[i].StartsWith("S"))
+                            tm.devicename = nomi[i];
+                            if (numeri[i].StartsWith("S"))
                             {
-                                ck = true;
-                                tm.devicenumber = alert[i].Substring(1);
+                                selezionato = true;
+                                tm.devicenumber = numeri[i].Substring(1);
                             }
                             else
-                                tm.devicenumber = alert[i];
+                                tm.devicenumber = numeri[i];
 
-                            tm.devicetype = tipologa[i];
-                            String[] lat = tempo[i].Split(':');
-                            tm.lat = Convert.ToDouble(lat[0]);
-                            tm.lon = Convert.ToDouble(lat[1]);
-                            tm.woeid = (string)lat[2];
-                            String[] timetemp = orario[i].Split(':');
-                            tm.indirizzo1 = timetemp[0];
-                            tm.indirizzo2 = timetemp[1];
+                            tm.devicetype = tipi[i];
+                            String[] posizione = posizioni[i].Split(':');
+                            tm.lat = Convert.ToDouble(posizione[0]);
+                            tm.lon = Convert.ToDouble(posizione[1]);
+                            tm.woeid = posizione[2];
+                            String[] indirizzo = indirizzi[i].Split(':');
+                            tm.indirizzo1 = indirizzo[0];
+                            tm.indirizzo2 = indirizzo[1];
 
-                            ListaTermostati.Add(laccer[i], tm);
-                            if (ck)
+                            ListaTermostati.Add(nomi[i], tm);
+                            if (selezionato)
                             {
                                 ret = tm.devicename;
-                                ck = false;
+                                selezionato = false;
                             }
                         }
                     }
@@ -403,17 +393,17 @@ namespace PRIVIREX
                 if (file.Exists)
                 {
                     corpofile = System.IO.File.ReadAllText(path + "/listadevice.txt");
-                    String[] bdg = corpofile.Split('!');
-                    int count = bdg.Count();
+                    String[] termostati = corpofile.Split('!');
+                    int count = termostati.Count();
                     ListaTermostati.Clear();
                     for (int z = 0; z < count; z++)
                     {
-                        String[] somebdg = bdg[z].Split('|');
-                        if (somebdg[0] != "")
+                        String[] campi = termostati[z].Split('|');
+                        if (campi[0] != "")
                         {
                             termostato tm = new termostato();
-                            tm.devicename = somebdg[0];
-                            tm.devicenumber = somebdg[1];
+                            tm.devicename = campi[0];
+                            tm.devicenumber = campi[1];
 
                             ListaTermostati.Add(tm.devicename, tm);
                         }
@@ -540,31 +530,31 @@ namespace PRIVIREX
                 else
                     strGSM = deviceGSM.ToString();
 
-                String strmonth = DataUltimiDati.Year.ToString();
-                if (strmonth.Length == 1)
-                    strmonth = "000" + strmonth;
+                String stranno = DataUltimiDati.Year.ToString();
+                if (stranno.Length == 1)
+                    stranno = "000" + stranno;
 
-                String strday = DataUltimiDati.Month.ToString();
-                if (strday.Length == 1)
-                    strday = "0" + strday;
+                String strmese = DataUltimiDati.Month.ToString();
+                if (strmese.Length == 1)
+                    strmese = "0" + strmese;
 
-                String strday2 = DataUltimiDati.Day.ToString();
-                if (strday2.Length == 1)
-                    strday2 = "0" + strday2;
+                String strgiorno = DataUltimiDati.Day.ToString();
+                if (strgiorno.Length == 1)
+                    strgiorno = "0" + strgiorno;
 
-                String strday3 = DataUltimiDati.Hour.ToString();
-                if (strday3.Length == 1)
-                    strday3 = "0" + strday3;
+                String strora = DataUltimiDati.Hour.ToString();
+                if (strora.Length == 1)
+                    strora = "0" + strora;
 
-                String strday4 = DataUltimiDati.Minute.ToString();
-                if (strday4.Length == 1)
-                    strday4 = "0" + strday4;
+                String strminuti = DataUltimiDati.Minute.ToString();
+                if (strminuti.Length == 1)
+                    strminuti = "0" + strminuti;
 
-                String strday5 = DataUltimiDati.Second.ToString();
-                if (strday5.Length == 1)
-                    strday5 = "0" + strday5;
+                String strsecondi = DataUltimiDati.Second.ToString();
+                if (strsecondi.Length == 1)
+                    strsecondi = "0" + strsecondi;
 
-                String strtime = strmonth + strday + strday2 + strday3 + strday4 + strday5; 
+                String strtime = stranno + strmese + strgiorno + strora + strminuti + strsecondi; 
                 String struid = IMEI; 
                 String strguid = GuidLastreceived; 
                 String struidm= Parameters.serverID; 
@@ -599,31 +589,31 @@ namespace PRIVIREX
                     if (!checkres) return "KO";
                    
 
-                    String charestate = str.Substring(6, 3);
-                    int checkestate;
-                    checkres = Int32.TryParse(charestate, NumberStyles.Integer, CultureInfo.InvariantCulture, out checkestate);
+                    String charnotteestate = str.Substring(6, 3);
+                    int checknotteestate;
+                    checkres = Int32.TryParse(charnotteestate, NumberStyles.Integer, CultureInfo.InvariantCulture, out checknotteestate);
                     if (!checkres) return "KO";
 
-                    string charinverno = str.Substring(9, 3);
-                    int checkinverno;
-                    checkres = Int32.TryParse(charinverno, NumberStyles.Integer, CultureInfo.InvariantCulture, out checkinverno);
+                    string charnotteinverno = str.Substring(9, 3);
+                    int checknotteinverno;
+                    checkres = Int32.TryParse(charnotteinverno, NumberStyles.Integer, CultureInfo.InvariantCulture, out checknotteinverno);
                     if (!checkres) return "KO"; 
 
-                    string chargiorno = str.Substring(12, 3);
-                    int checkgiorno;
-                    checkres = Int32.TryParse(chargiorno, NumberStyles.Integer, CultureInfo.InvariantCulture, out checkgiorno);
+                    string chargiornoestate = str.Substring(12, 3);
+                    int checkgiornoestate;
+                    checkres = Int32.TryParse(chargiornoestate, NumberStyles.Integer, CultureInfo.InvariantCulture, out checkgiornoestate);
                     if (!checkres) return "KO"; 
 
-                    string chargiorno2 = str.Substring(15, 3);
-                    int checkgiorno2;
-                    checkres = Int32.TryParse(chargiorno2, NumberStyles.Integer, CultureInfo.InvariantCulture, out checkgiorno2);
+                    string chargiornoinverno = str.Substring(15, 3);
+                    int checkgiornoinverno;
+                    checkres = Int32.TryParse(chargiornoinverno, NumberStyles.Integer, CultureInfo.InvariantCulture, out checkgiornoinverno);
                     if (!checkres) return "KO";
 
                     decimal temp = (decimal)temptn / 10;
-                    decimal estate = (decimal)checkestate / 10;
-                    decimal inverno = (decimal)checkinverno / 10;
-                    decimal giorno = (decimal)checkgiorno / 10;
-                    decimal giorno2 = (decimal)checkgiorno2 / 10;
+                    decimal notteestate = (decimal)checknotteestate / 10;
+                    decimal notteinverno = (decimal)checknotteinverno / 10;
+                    decimal giornoestate = (decimal)checkgiornoestate / 10;
+                    decimal giornoinverno = (decimal)checkgiornoinverno / 10;
 
                     int year = Convert.ToInt32(str.Substring(39, 4));
                     int month = Convert.ToInt32(str.Substring(43, 2));
@@ -647,24 +637,23 @@ namespace PRIVIREX
                     Boolean bestate = false;
                     if (chrestate == "1") bestate = true; else bestate = false;
 
-                    Boolean bgioneno = false;
-                    String chrgiornote = str.Substring(21, 1);
-                    int intgiornote;
-                    checkres = Int32.TryParse(chrgiornote, NumberStyles.Integer, CultureInfo.InvariantCulture, out intgiornote);
+                    Boolean bgiornonotte = false;
+                    String chrgiornonotte = str.Substring(21, 1);
+                    int intgiornonotte;
+                    checkres = Int32.TryParse(chrgiornonotte, NumberStyles.Integer, CultureInfo.InvariantCulture, out intgiornonotte);
                     if (!checkres) return "KO";
-                    if (intgiornote > 1) return "KO";
+                    if (intgiornonotte > 1) return "KO";
 
-                    if (chrgiornote == "1") bgioneno = true; else bgioneno = false;
+                    if (chrgiornonotte == "1") bgiornonotte = true; else bgiornonotte = false;
 
 
 
                     String chrgsm = str.Substring(22, 2);
                     String chimei = str.Substring(24, 15);
 
-                    int strgsm;
-                    checkres = Int32.TryParse(chrgsm, NumberStyles.Integer, CultureInfo.InvariantCulture, out strgsm);
+                    int intgsm;
+                    checkres = Int32.TryParse(chrgsm, NumberStyles.Integer, CultureInfo.InvariantCulture, out intgsm);
                     if (!checkres) return "KO"; 
-                    int gsim = strgsm;
 
                     DateTime newdata = new DateTime(year, month, day, hour, minute, second);
                     if(DataUltimiDati<newdata) DataUltimiDati = newdata;
@@ -710,18 +699,18 @@ namespace PRIVIREX
                         {
                             lastmsg = str;
                             deviceTTemperaturaRilevata = temp;
-                            deviceTNotteEstate = estate;
-                            deviceTNotteInverno = inverno;
-                            deviceTGiornoEstate = giorno;
-                            deviceTGiornoInverno = giorno2;
+                            deviceTNotteEstate = notteestate;
+                            deviceTNotteInverno = notteinverno;
+                            deviceTGiornoEstate = giornoestate;
+                            deviceTGiornoInverno = giornoinverno;
                             deviceEstateInverno = bestate;
-                            deviceGiornoNotte = bgioneno;
-                            deviceGSM = gsim;
+                            deviceGiornoNotte = bgiornonotte;
+                            deviceGSM = intgsm;
                             devicestrTemperaturaRilevata = chartemp;
-                            devicestrNotteEstate = charestate;
-                            devicestrNotteInverno = charinverno;
-                            devicestrGiornoEstate = chargiorno;
-                            devicestrGiornoInverno = chargiorno2;
+                            devicestrNotteEstate = charnotteestate;
+                            devicestrNotteInverno = charnotteinverno;
+                            devicestrGiornoEstate = chargiornoestate;
+                            devicestrGiornoInverno = chargiornoinverno;
 
                             deviceRele = -1;
                             if (chrele == "1") deviceRele = 1;
@@ -802,11 +791,6 @@ namespace PRIVIREX
             try
             {
                 strlastdata = strdata;
-                if (strlastdata != "" && strlastdata.Length > 86)
-                {
-                    string IDReturned = strlastdata.Substring(51, 36);
-                }
-
                     if (Parameters.ListaChiamate.ContainsKey(Parameters.selecteddevice.devicenumber))
                     {
                         Parameters.ListaChiamate[Parameters.selecteddevice.devicenumber] = strdata; 
