@@ -76,7 +76,7 @@ namespace PRIVIREX
         private System.Timers.Timer timDevStatus;
 
         private ImageView imgfiamma;
-        private ImageView termostato;
+        private ImageView imgtermostato;
         private ImageView imgriquadro1;
         private ImageView imgriquadro2;
         private ImageView imgantenna;
@@ -175,7 +175,7 @@ namespace PRIVIREX
                     
                 }
                 catch { }
-                this.termostato = this.FindViewById<ImageView>(Resource.Id.imgtermostato);
+                this.imgtermostato = this.FindViewById<ImageView>(Resource.Id.imgtermostato);
                 GetRiferimenti();
 
                 this.imgfiamma = this.FindViewById<ImageView>(Resource.Id.imgfiamma);
@@ -223,10 +223,10 @@ namespace PRIVIREX
                 if (Parameters.largezzadisplay<330)
                 {
                 }
-                this.Larghezzarif = this.termostato.Width;
-                this.Altezzarif = this.termostato.Height;
-                this.Toprif = this.termostato.PaddingTop;
-                this.LeftRif = this.termostato.PaddingLeft;
+                this.Larghezzarif = this.imgtermostato.Width;
+                this.Altezzarif = this.imgtermostato.Height;
+                this.Toprif = this.imgtermostato.PaddingTop;
+                this.LeftRif = this.imgtermostato.PaddingLeft;
             }
             catch { }
         }
@@ -247,7 +247,7 @@ namespace PRIVIREX
             try
             {
                 
-                this.termostato.Click += delegate
+                this.imgtermostato.Click += delegate
                     {
                         this.waitoperation = true;
                         this.GestioneRetroIlluminazione();
@@ -256,7 +256,7 @@ namespace PRIVIREX
 
                 
 
-                this.termostato.LongClick += delegate
+                this.imgtermostato.LongClick += delegate
                     {
                         this.longpressondevice();
                     };
@@ -361,8 +361,8 @@ namespace PRIVIREX
             base.OnWindowFocusChanged(hasFocus);
             int wp = this.container.MeasuredWidth;
             int hp = this.container.MeasuredHeight;
-            int wtermo = this.termostato.MeasuredWidth;
-            int htermo = this.termostato.MeasuredHeight;
+            int wtermo = this.imgtermostato.MeasuredWidth;
+            int htermo = this.imgtermostato.MeasuredHeight;
             int pad = 0;
             if (wp < hp)
             {
@@ -506,11 +506,11 @@ namespace PRIVIREX
             
             try
             {
-                string tgiornoestate = RetutrnStringFromTempValue(this.tempgiornoestate);
-                string tnotteestate = RetutrnStringFromTempValue(this.tempnotteestate);
-                string tgiornoinverno = RetutrnStringFromTempValue(this.tempgiornoinverno);
-                string tnotteinverno = RetutrnStringFromTempValue(this.tempnotteinverno);
-                string treceived = RetutrnStringFromTempValue(this.tempreceived);
+                string tgiornoestate = ReturnStringFromTempValue(this.tempgiornoestate);
+                string tnotteestate = ReturnStringFromTempValue(this.tempnotteestate);
+                string tgiornoinverno = ReturnStringFromTempValue(this.tempgiornoinverno);
+                string tnotteinverno = ReturnStringFromTempValue(this.tempnotteinverno);
+                string treceived = ReturnStringFromTempValue(this.tempreceived);
 
                 string devicename = Parameters.selecteddevice.devicename;
                 Parameters.ListaTermostati[devicename].devicestrTemperaturaRilevata = treceived;
@@ -533,7 +533,7 @@ namespace PRIVIREX
             catch { }
         }
 
-        private string RetutrnStringFromTempValue(decimal value)
+        private string ReturnStringFromTempValue(decimal value)
         {
             try
             {
@@ -790,16 +790,16 @@ namespace PRIVIREX
                 this.StoptimerDisabledControls();
                 this.mstateenabledcontrols = 0;
                 this.EnabledControls();
-                this.termostato.SetImageResource(this.ImmTermostato[0]);
+                this.imgtermostato.SetImageResource(this.ImmTermostato[0]);
                 if ((this.timretroilluminazione != null) && this.timretroilluminazione.Enabled)
                     this.timretroilluminazione.Interval = 5000;
                 else
-                    this.StartTimerRetroIlluminaizone();
+                    this.StartTimerRetroIlluminazione();
             }
             catch { }
         }
 
-        private void StartTimerRetroIlluminaizone()
+        private void StartTimerRetroIlluminazione()
         {
             try
             {
@@ -849,7 +849,7 @@ namespace PRIVIREX
             try
             {
                 this.StopTimerRetroIlluminazione();
-                this.termostato.SetImageResource(this.ImmTermostato[1]);
+                this.imgtermostato.SetImageResource(this.ImmTermostato[1]);
                 if (this.lblinfostatus != null)
                     this.lblinfostatus.Text = "";
                 this.mstate = 1;
@@ -1072,14 +1072,14 @@ namespace PRIVIREX
                 }
                 int lunghezza = stemp.Length - 4;
                 string scurtemp = stemp.Substring(lunghezza, 4);
-                char[] diz = scurtemp.ToCharArray();
-                if (diz[0] == ' ')
+                char[] cifre = scurtemp.ToCharArray();
+                if (cifre[0] == ' ')
                 {
-                    diz[0] = '0';
+                    cifre[0] = '0';
                 }
-                int d0 = Convert.ToInt16(diz[0].ToString());
-                int d1 = Convert.ToInt16(diz[1].ToString());
-                int d2 = Convert.ToInt16(diz[3].ToString());
+                int d0 = Convert.ToInt16(cifre[0].ToString());
+                int d1 = Convert.ToInt16(cifre[1].ToString());
+                int d2 = Convert.ToInt16(cifre[3].ToString());
 
 
                 if (this.OnOff)
@@ -1123,11 +1123,11 @@ namespace PRIVIREX
                         stemp = "0" + stemp;
                 }
                 string scurtemp = stemp.Substring(0, 4);
-                char[] diz = scurtemp.ToCharArray();
+                char[] cifre = scurtemp.ToCharArray();
                 
-                int d0 = Convert.ToInt16(diz[0].ToString());
-                int d1 = Convert.ToInt16(diz[1].ToString());
-                int d2 = Convert.ToInt16(diz[3].ToString());
+                int d0 = Convert.ToInt16(cifre[0].ToString());
+                int d1 = Convert.ToInt16(cifre[1].ToString());
+                int d2 = Convert.ToInt16(cifre[3].ToString());
 
                 
                 this.D1.SetImageResource(this.Numbers[d0]);
@@ -1168,7 +1168,7 @@ namespace PRIVIREX
             {
                 if (this.OnOff)
                 {
-                    this.testchanched();
+                    this.testchanged();
                     if (this.estateinverno)
                     {
                         if (giornonotte)
@@ -1220,7 +1220,7 @@ namespace PRIVIREX
             {
                 if (this.OnOff)
                 {
-                    this.testchanched();
+                    this.testchanged();
                     if (this.estateinverno)
                     {
                         if (giornonotte)
@@ -1266,7 +1266,7 @@ namespace PRIVIREX
 
         }
 
-        private void testchanched()
+        private void testchanged()
         {
             try
             {
@@ -1431,16 +1431,16 @@ namespace PRIVIREX
         private void confirmsendtemp()
         {
             string msg = this.Resources.GetString(Resource.String.sendmessageconfirm);
-            string titolo = this.Resources.GetString(Resource.String.risposta_si);
-            string azione = this.Resources.GetString(Resource.String.risposta_no);
+            string si = this.Resources.GetString(Resource.String.risposta_si);
+            string no = this.Resources.GetString(Resource.String.risposta_no);
             Android.App.AlertDialog.Builder adb = new AlertDialog.Builder(this);
-            adb.SetPositiveButton(titolo, sendtemp);
-            adb.SetNegativeButton(azione, clickremove);
+            adb.SetPositiveButton(si, sendtemp);
+            adb.SetNegativeButton(no, clickcancel);
             adb.SetMessage(msg);
             adb.Show();
         }
 
-        protected void clickremove(object obj, DialogClickEventArgs ev)
+        protected void clickcancel(object obj, DialogClickEventArgs ev)
         {
         }
 
@@ -1457,17 +1457,17 @@ namespace PRIVIREX
                     }
                     string tnotteestate = "000";
                     if (this.variatanotteestate)
-                        tnotteestate = RetutrnStringFromTempValue(this.tempnotteestate);
+                        tnotteestate = ReturnStringFromTempValue(this.tempnotteestate);
                     string tgiornoestate = "000";
                     if (this.variatagiornoestate)
-                        tgiornoestate = RetutrnStringFromTempValue(this.tempgiornoestate);
+                        tgiornoestate = ReturnStringFromTempValue(this.tempgiornoestate);
                     
                     string tgiornoinverno = "000";
                     if (this.variatagiornoinverno)
-                        tgiornoinverno = RetutrnStringFromTempValue(this.tempgiornoinverno);
+                        tgiornoinverno = ReturnStringFromTempValue(this.tempgiornoinverno);
                     string tnotteinverno = "000";
                     if (this.variatanotteinverno)
-                        tnotteinverno = RetutrnStringFromTempValue(this.tempnotteinverno);
+                        tnotteinverno = ReturnStringFromTempValue(this.tempnotteinverno);
                     
                     string onoff = "";
                     if (this.OnOff)
@@ -1511,11 +1511,11 @@ namespace PRIVIREX
         private void confirmrequest()
         {
             string msg = this.Resources.GetString(Resource.String.requestmessageconfirm);
-            string titolo = this.Resources.GetString(Resource.String.risposta_si);
-            string azione = this.Resources.GetString(Resource.String.risposta_no);
+            string si = this.Resources.GetString(Resource.String.risposta_si);
+            string no = this.Resources.GetString(Resource.String.risposta_no);
             Android.App.AlertDialog.Builder adb = new AlertDialog.Builder(this);
-            adb.SetPositiveButton(titolo, clickok);
-            adb.SetNegativeButton(azione, clickremove);
+            adb.SetPositiveButton(si, clickok);
+            adb.SetNegativeButton(no, clickcancel);
             adb.SetMessage(msg);
             adb.Show();
         }
@@ -1677,7 +1677,7 @@ namespace PRIVIREX
                 {
                     try
                     {
-                        long ticks = cursor.GetLong(4) * 10000L;
+                        long ticks = cursor.GetLong(4) * TimeSpan.TicksPerMillisecond;
                         DateTime datasms = new DateTime(1970, 1, 1);
                         datasms = datasms.Add(new TimeSpan(ticks));
                         this.hasSMS = true;
