@@ -13,7 +13,7 @@ namespace PRIVIREX
 {[Activity(Label = "PRIVIREX+")]
     public class Mappa : MapActivity
     {
-        private Button btnaddpint;
+        private Button btnaddpin;
         string msgmovepin;
         string msgselpos;
         protected override bool IsRouteDisplayed
@@ -33,9 +33,9 @@ namespace PRIVIREX
             msgmovepin = this.Resources.GetString(Resource.String.mapmsginfo1);
             msgselpos = this.Resources.GetString(Resource.String.mapmsginfo2);
          
-            btnaddpint = FindViewById<Button>(Resource.Id.btnAddpin);
-            btnaddpint.SetBackgroundDrawable(this.Resources.GetDrawable(Resource.Drawable.pinswin));
-            btnaddpint.Click += delegate(object obj, EventArgs ev)
+            btnaddpin = FindViewById<Button>(Resource.Id.btnAddpin);
+            btnaddpin.SetBackgroundDrawable(this.Resources.GetDrawable(Resource.Drawable.pinswin));
+            btnaddpin.Click += delegate(object obj, EventArgs ev)
             {
                 AddPin(false, map);
             };
@@ -67,8 +67,8 @@ namespace PRIVIREX
             }
             else
             {
-                btnaddpint.Enabled = false;
-                btnaddpint.Visibility = Android.Views.ViewStates.Invisible;
+                btnaddpin.Enabled = false;
+                btnaddpin.Visibility = Android.Views.ViewStates.Invisible;
                 Parameters.positionfix = true;
                 populatemap(map);
             }
@@ -85,7 +85,6 @@ namespace PRIVIREX
                 }
 
                 Drawable mini = this.Resources.GetDrawable(Resource.Drawable.pins1);
-                Drawable bigg = this.Resources.GetDrawable(Resource.Drawable.pins2);
                 MyCustomPin MC1 = new MyCustomPin(mini, map, itms, this, msgmovepin, msgselpos);
 
                 map.Overlays.Add(MC1);
@@ -105,8 +104,8 @@ namespace PRIVIREX
                 {   
                     Lat = map.MapCenter.LatitudeE6; 
                     Lon = map.MapCenter.LongitudeE6;
-                    var cordinate = new GeoPoint(Lat, Lon);
-                    termostato thisitem = Parameters.getDataFromInternet(cordinate);
+                    var coordinate = new GeoPoint(Lat, Lon);
+                    termostato thisitem = Parameters.getDataFromInternet(coordinate);
                     thisitem.devicename = Parameters.nuovotermostato.devicename;
                     thisitem.devicenumber = Parameters.nuovotermostato.devicenumber;
                     thisitem.devicetype = Parameters.nuovotermostato.devicetype;
@@ -125,15 +124,13 @@ namespace PRIVIREX
                 }
 
                 Drawable mini = this.Resources.GetDrawable(Resource.Drawable.pins1);
-                Drawable bigg = this.Resources.GetDrawable(Resource.Drawable.pins2);
-                var itm = Parameters.nuovotermostato.devicename + " (" + Parameters.nuovotermostato.indirizzo1 + ")";
                 List<termostato> itms = new List<termostato>();
                 itms.Add(Parameters.nuovotermostato);
                 MyCustomPin MC = new MyCustomPin(mini, map, itms, this, msgmovepin, msgselpos);
                 MC.Changed += new PRIVIREX.MyCustomPin.ChangedEventHandler(refreshmap);
                 map.Overlays.Add(MC);
-                btnaddpint.Enabled = false;
-                btnaddpint.Visibility = Android.Views.ViewStates.Invisible;
+                btnaddpin.Enabled = false;
+                btnaddpin.Visibility = Android.Views.ViewStates.Invisible;
 
             }
             catch
@@ -181,14 +178,14 @@ namespace PRIVIREX
             int lon;
             string tname;
             OverlayItem toverlay;
-            foreach (termostato pp in listatatermostati)
+            foreach (termostato t in listatatermostati)
             {
-                lat = (int)(pp.lat * 1000000.0);
-                lon = (int)(pp.lon * 1000000.0);
-                tname = pp.devicename + " (" + pp.indirizzo1 + ")";
-                toverlay = new OverlayItem(new GeoPoint((lat), (lon)), tname, pp.indirizzo2);
+                lat = (int)(t.lat * 1000000.0);
+                lon = (int)(t.lon * 1000000.0);
+                tname = t.devicename + " (" + t.indirizzo1 + ")";
+                toverlay = new OverlayItem(new GeoPoint((lat), (lon)), tname, t.indirizzo2);
                 _items.Add(toverlay);
-                _itemstermostati.Add(pp);
+                _itemstermostati.Add(t);
             }
 
             ItemizedOverlay.BoundCenterBottom(mypin);
@@ -295,8 +292,7 @@ namespace PRIVIREX
             {
                 if (System.Threading.Interlocked.Increment(ref tick) == 7)//3 secondi
                 {
-                    var tmpmimapact = (MapActivity)mcontext;
-                    tmpmimapact.RunOnUiThread (new Action(confirmnewposition));
+                    ((MapActivity)mcontext).RunOnUiThread(confirmnewposition);
                 }
             }
             catch
@@ -341,8 +337,7 @@ namespace PRIVIREX
 
         protected override Java.Lang.Object CreateItem(int i)
         {
-            OverlayItem itm = _items[i];
-            return itm;
+            return _items[i];
         }
 
         public override int Size()
