@@ -24,7 +24,7 @@ namespace PRIVIREX
                 base.OnCreate(bundle);
                 SetContentView(Resource.Layout.Main);
 
-                Parameters.path = (Application as Android.App.Application).FilesDir.CanonicalPath;
+                Parameters.path = Application.FilesDir.CanonicalPath;
 
                 if (!Parameters.splashok)//mostra la sprash screen
                 {
@@ -70,7 +70,6 @@ namespace PRIVIREX
                 };
                 btnnews.Click += delegate
                 {
-                    Intent i = new Intent(this, typeof(vnews));
                     Android.Net.Uri uri = Android.Net.Uri.Parse("http://www.news-site.example/Table/Generali/");
                     Intent intent = new Intent(Intent.ActionView, uri);
 
@@ -105,7 +104,7 @@ namespace PRIVIREX
         public void showmsg()
         {
             Parameters.count++;
-            Android.Widget.Toast.MakeText((Application as Android.App.Application), "Test " + Parameters.count , ToastLength.Short).Show();
+            Android.Widget.Toast.MakeText(Application, "Test " + Parameters.count , ToastLength.Short).Show();
         }
 
 

@@ -40,7 +40,7 @@ namespace PRIVIREX
                 btnModify.Click += new EventHandler(btnModify_Click);
                 btnNext.Click += new EventHandler(btnNext_Click);
 
-                refrehsdata();
+                refreshdata();
                 lst.TextFilterEnabled = true;
                 lst.ItemClick += (sender, args) =>
                     {
@@ -57,15 +57,15 @@ namespace PRIVIREX
         protected override void OnResume()
         {
             base.OnResume();
-            refrehsdata();
+            refreshdata();
         }
 
-        protected void refrehsdata()
+        protected void refreshdata()
         {
             try
             {
                 string[] nomi = Parameters.ListaTermostati.Keys.ToArray();
-                this.lst.Adapter = new ArrayAdapter<string>(this, Resource.Layout.txtLista, (string[])nomi);
+                this.lst.Adapter = new ArrayAdapter<string>(this, Resource.Layout.txtLista, nomi);
             }
             catch
             {
@@ -103,7 +103,7 @@ namespace PRIVIREX
                 {
                     Parameters.ListaTermostati.Remove(selcurrent);
                     Parameters.savesettings();
-                    refrehsdata();
+                    refreshdata();
                 }
             }
             catch

@@ -17,7 +17,7 @@ namespace PRIVIREX
 {
     public class myreceiver : BroadcastReceiver
     {
-        public override void OnReceive(Context arg0, Intent arg1)
+        public override void OnReceive(Context context, Intent intent)
         {
             try
             {

@@ -19,14 +19,14 @@ namespace PRIVIREX {
 
                 base.OnCreate(bundle);
 
-                _milliseconds = base.Intent.GetIntExtra("Milliseconds", 1000);
+                _milliseconds = Intent.GetIntExtra("Milliseconds", 1000);
 
-                base.SetContentView(Resource.Layout.splash);
+                SetContentView(Resource.Layout.splash);
 
                 _dt = DateTime.Now.AddMilliseconds(_milliseconds);
 
                 var img = FindViewById<ImageView>(Resource.Id.Img);
-                img.Click += (param0, param1) => {
+                img.Click += (sender, e) => {
                     Finish();
                 };
 
@@ -48,8 +48,8 @@ namespace PRIVIREX {
             while (System.DateTime.Now < _dt)
                 System.Threading.Thread.Sleep(10);
 
-            base.RunOnUiThread(() => {
-                base.Finish();
+            RunOnUiThread(() => {
+                Finish();
             });
 
         }

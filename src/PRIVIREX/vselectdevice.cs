@@ -41,11 +41,11 @@ namespace PRIVIREX {
                 lblnome.SetText(Resource.String.lblName);
                 lblnumero.SetText(Resource.String.lblNumber);
 
-                btninsert.Click += (param0, param1) => {
+                btninsert.Click += (sender, e) => {
                     Insertnew();
                 };
 
-                btntipo.Click += (param0, param1) => {
+                btntipo.Click += (sender, e) => {
                     StartActivity(typeof(vselecttype));
                 };
 
@@ -104,7 +104,7 @@ namespace PRIVIREX {
                                                         null,
                                                         null,
                                                         null);
-            btnLocalita.Click += (param0, param1) =>
+            btnLocalita.Click += (sender, e) =>
             {
                 if (Parameters.mapisdisplayed == false)
                 {
@@ -144,7 +144,6 @@ namespace PRIVIREX {
                         }
 
                     }
-                    ;
                     // Verifica se è presente il numero
                     isPresent = false;
                     string presentname = "";
@@ -168,7 +167,6 @@ namespace PRIVIREX {
                     }
 
                     if (Parameters.nuovotermostato.lat == 0 && Parameters.nuovotermostato.lon == 0) {
-                        var lsel = this.Resources.GetString(Resource.String.msgselectlocation);
                         var locationrequest = this.Resources.GetString(Resource.String.msglocationrequest);
                         var yes = this.Resources.GetString(Resource.String.msgYes);
                         var no = this.Resources.GetString(Resource.String.msgNo);

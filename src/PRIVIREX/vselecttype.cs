@@ -25,11 +25,11 @@ namespace PRIVIREX {
 
             var btntipo1 = FindViewById<Button>(Resource.Id.btntipo1);
             var btntipo2 = FindViewById<Button>(Resource.Id.btntipo2);
-            btntipo1.Click += (param0, param1) => {
+            btntipo1.Click += (sender, e) => {
                 Parameters.nuovotermostato.devicetype = "Termostato";
                 this.Finish();
             };
-            btntipo2.Click += (param0, param1) => {
+            btntipo2.Click += (sender, e) => {
                 Parameters.nuovotermostato.devicetype = "CronoTermostato";
                 this.Finish();
             };
